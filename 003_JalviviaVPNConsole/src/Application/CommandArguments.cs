@@ -36,7 +36,7 @@ namespace Jalvivia.VPN.Console.Application
 		[ValueArgument(typeof(string), 'u', Aliases = new[] { "user", "username" }, AllowMultiple = false, Description = "Credentials user name", Optional = true)]
 		public string UserName { get; set; }
 
-		[ValueArgument(typeof(string), 'p', Aliases = new[] { "pass", "password" }, AllowMultiple = false, Description = "Connection name", Optional = true)]
+		[ValueArgument(typeof(string), 'p', Aliases = new[] { "pass", "password" }, AllowMultiple = false, Description = "Credentials password", Optional = true)]
 		public string Password { get; set; }
 
 		/// <summary>
