@@ -30,24 +30,33 @@ namespace Jalvivia.VPN.Application.Commands
 
             _log.Info($"Watching process {data.ProcessId}.");
 
-            // The handler is attached before Watch so an exit raised during or right after Watch
-            // still releases the wait.
-            if (!_processWatcher.Watch(data.ProcessId))
+            try
             {
-                _log.Info($"No running process with id {data.ProcessId} was found.");
-                return;
-            }
+                // The handler is attached before Watch so an exit raised during or right after Watch
+                // still releases the wait.
+                if (!_processWatcher.Watch(data.ProcessId))
+                {
+                    _log.Info($"No running process with id {data.ProcessId} was found.");
+                    return;
+                }
 
-            // Waits with no timeout, so this returns only after the Exit event fires.
-            _signal.WaitOne();
+                // Waits with no timeout, so this returns only after the Exit event fires.
+                _signal.WaitOne();
+            }
+            finally
+            {
+                _processWatcher.Exit -= ProcessWatcherOnExit;
+                _signal.Dispose();
+                _signal = null;
+            }
         }
 
         private void ProcessWatcherOnExit(object sender, ProcessExitedEventArgs args)
         {
             _log.Info($"Detected exit of watched process {args.ProcessId}.");
             // AutoResetEvent keeps the signal until WaitOne consumes it, so an exit raised before
-            // the wait starts is not lost.
-            _signal.Set(); // Set event to exit wait
+            // the wait starts is not lost; one that arrives after Execute returned finds it cleared.
+            _signal?.Set(); // Set event to exit wait
         }
 
         private readonly ILog _log;
