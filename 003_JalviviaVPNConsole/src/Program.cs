@@ -1,6 +1,7 @@
 using System;
 using Jalvivia.VPN.Console.Application;
 using Jalvivia.VPN.Contracts;
+using Jalvivia.VPN.Contracts.Enums;
 using Jalvivia.VPN.Contracts.Errors;
 
 namespace Jalvivia.VPN.Console
@@ -19,7 +20,7 @@ namespace Jalvivia.VPN.Console
 				new NLogLogger().Error("Critical error.", args.ExceptionObject as Exception);
 				// Anything unhandled, including exceptions on other threads, ends the process with
 				// exit code 1.
-				Environment.Exit(1);
+				Environment.Exit((int)ExitCodes.Fatal);
 			};
 		}
 
@@ -36,21 +37,21 @@ namespace Jalvivia.VPN.Console
 			}
 			catch (BadArgumentsException)
 			{
-				Environment.ExitCode = 2;
+				Environment.ExitCode = (int)ExitCodes.BadArguments;
 			}
 			catch (VpnApplicationException ex)
 			{
-				Environment.ExitCode = 3;
+				Environment.ExitCode = (int)ExitCodes.AppError;
 				new NLogLogger().Error($"Application error ({Environment.ExitCode}).", ex);
 			}
 			catch (VpnConnectionDroppedException ex)
 			{
-				Environment.ExitCode = 4;
+				Environment.ExitCode = (int)ExitCodes.VpnExitError;
 				new NLogLogger().Error($"Connection dropped error ({Environment.ExitCode}).", ex);
 			}
 			catch (Exception ex)
 			{
-				Environment.ExitCode = 1;
+				Environment.ExitCode = (int)ExitCodes.Fatal;
 				new NLogLogger().Error($"Fatal error ({Environment.ExitCode}).", ex);
 			}
 		}

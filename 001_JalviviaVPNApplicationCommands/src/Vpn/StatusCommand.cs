@@ -23,7 +23,7 @@ namespace Jalvivia.VPN.Application.Commands.Vpn
             _log.Info("Status...");
             // Exit code 10 means the named connection is up; every other status, including
             // unknown, gives 0.
-            Environment.ExitCode = _vpnAdapter.Status(data.ConnectionName) == ConnectionStatus.Connected ? 10 : 0;
+            Environment.ExitCode = _vpnAdapter.Status(data.ConnectionName) == ConnectionStatus.Connected ? (int)ExitCodes.StatusConnected : (int)ExitCodes.Ok;
         }
     }
 }
