@@ -90,8 +90,8 @@ namespace Jalvivia.VPN.Console.Application
 			{
 				// A layout that is not a SimpleLayout falls back to "log.txt", which becomes
 				// "log.slave.txt".
-				target.FileName = AddPathWord((((target.FileName as NLog.Layouts.SimpleLayout)?.Text) ?? "log.txt"), ".slave");
-				target.ArchiveFileName = AddPathWord((((target.ArchiveFileName as NLog.Layouts.SimpleLayout)?.Text) ?? "log.txt"), ".slave");
+				target.FileName = AddPathWord((target.FileName as NLog.Layouts.SimpleLayout)?.Text ?? "log.txt", ".slave");
+				target.ArchiveFileName = AddPathWord((target.ArchiveFileName as NLog.Layouts.SimpleLayout)?.Text ?? "log.txt", ".slave");
 			}
 		}
 
