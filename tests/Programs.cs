@@ -15,8 +15,8 @@ namespace Tests
         public static readonly string Root = FindRoot(AppContext.BaseDirectory);
         // The test assembly is built to tests/bin/CONFIGURATION/net10.0; the programs use the same configuration.
         private static readonly string Configuration = new DirectoryInfo(AppContext.BaseDirectory).Parent.Name;
-        public static readonly string VpnTool = Path.Combine(Root, "003_JalviviaVPNConsole", "bin", Configuration, "net48", "Jalvivia.VPN.Console.exe");
-        public static readonly string IconTool = Path.Combine(Root, "004_WinAssociatedIcon", "bin", Configuration, "net48", "WinAssociatedIcon.exe");
+        public static readonly string VpnTool = Path.Combine(Root, "Jalvivia.VPN.Console", "bin", Configuration, "net48", "Jalvivia.VPN.Console.exe");
+        public static readonly string IconTool = Path.Combine(Root, "WinAssociatedIcon", "bin", Configuration, "net48", "WinAssociatedIcon.exe");
 
         public static Process Start(string exe, params string[] args)
         {
